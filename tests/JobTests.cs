@@ -145,8 +145,9 @@ public class JobTests
             Console.SetOut(console);
         }
         Assert.Equal(new Vector2(6, 1), (Vector2)Level.spawnpoint.transform.position);
-        Assert.Single(printed.ToString().Split('\n'), line => line.Contains("checkpoint chime"));
-        Assert.Single(printed.ToString().Split('\n'), line => line.Contains("checkpoint particles"));
+        string[] lines = printed.ToString().Split('\n');
+        Assert.Single(lines, line => line.Contains("checkpoint chime"));
+        Assert.Single(lines, line => line.Contains("checkpoint particles"));
         Play("1 Respawn=1");
         PlayUntil(() => PlayerAt.x == 6, "");
         Assert.Equal(new Vector2(6, 2), PlayerAt);

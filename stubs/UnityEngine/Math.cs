@@ -49,7 +49,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector3 v && this == v;
         public override int GetHashCode() => (x, y, z).GetHashCode();
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
     public struct Vector3Int
