@@ -37,10 +37,7 @@ public class MusicPlayerController : MonoBehaviour
     /// </summary>
     public void NewMusic(AudioClip newMusic, float timeToChange, float volume0)
     {
-        if (newMusic != audioSource.clip)
-        {
-            newClip = newMusic;
-        }
+        newClip = newMusic;
         maxMusicChangeTime = timeToChange;
         changingMusic = true;
         // The old target volume is kept so the fade-out starts from it.

@@ -335,5 +335,10 @@ public class JobTests
         Play("60");
         Assert.Same(playing, music.clip);
         Assert.Equal(0.5f, music.volume, 1);
+        // Called back before an earlier change to another clip has ended: the playing clip stays.
+        Level.musicPlayer.GetComponent<MusicPlayerController>().NewMusic(new AudioClip(), 1, 0.5f);
+        Level.musicPlayer.GetComponent<MusicPlayerController>().NewMusic(playing, 1, 0.5f);
+        Play("60");
+        Assert.Same(playing, music.clip);
     }
 }
