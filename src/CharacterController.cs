@@ -385,8 +385,8 @@ public class CharacterController : MonoBehaviour
                 if (ledgeGrab == false)
                 {
                     // Half a cell ahead of the hit point lands inside the ledge tile, so
-                    // WorldToCell gives that tile's cell.
-                    Vector3 gridCoordinate = grid.WorldToCell(lowerFrontSpace.point + new Vector2(lookDirection * 0.5f, 0));
+                    // WorldToCell gives that tile's cell, and CellToWorld its bottom-left corner.
+                    Vector3 gridCoordinate = grid.CellToWorld(grid.WorldToCell(lowerFrontSpace.point + new Vector2(lookDirection * 0.5f, 0)));
                     // The grab point is placed on the top corner of the tile facing the player;
                     // the difference from its normal local spot is how far the player must shift.
                     Vector2 locTileGrabPoint = ledgeGrabPoint.transform.localPosition; ledgeGrabPoint.transform.position = gridCoordinate + new Vector3(grid.cellSize.x / 2 + -lookDirection * (grid.cellSize.x / 2), grid.cellSize.y);
@@ -528,7 +528,7 @@ public class CharacterController : MonoBehaviour
     // Plays various particle efects
     private void PlayEffect(string effect = "Default")
     {
-        // Names that match no case, such as JumpBackRight, play nothing.
+        // Names that match no case play nothing.
         if (effect == "Default")
         {
             deathEffect.Play();
@@ -559,6 +559,14 @@ public class CharacterController : MonoBehaviour
             frontRightDustEffect.Play();
             backLeftDustEffect.Play();
             backRightDustEffect.Play();
+        }
+        if (effect == "JumpBackRight")
+        {
+            jumpBackRightDustEffect.Play();
+        }
+        if (effect == "JumpBackLeft")
+        {
+            jumpBackLeftDustEffect.Play();
         }
         if (effect == "Jumping")
         {

@@ -65,6 +65,11 @@ namespace UnityEngine
             Vector3 local = worldPosition - transform.position;
             return new Vector3Int(Mathf.FloorToInt(local.x / cellSize.x), Mathf.FloorToInt(local.y / cellSize.y), 0);
         }
+
+        public Vector3 CellToWorld(Vector3Int cell)
+        {
+            return transform.position + new Vector3(cell.x * cellSize.x, cell.y * cellSize.y, 0);
+        }
     }
 
     public static class Physics2D
