@@ -331,13 +331,14 @@ public class JobTests
         Play("110");
         AudioSource music = Level.musicPlayer.GetComponent<AudioSource>();
         AudioClip playing = music.clip;
-        Level.musicPlayer.GetComponent<MusicPlayerController>().NewMusic(playing, 1, 0.5f);
+        MusicPlayerController musicPlayer = Level.musicPlayer.GetComponent<MusicPlayerController>();
+        musicPlayer.NewMusic(playing, 1, 0.5f);
         Play("60");
         Assert.Same(playing, music.clip);
         Assert.Equal(0.5f, music.volume, 1);
         // Called back before an earlier change to another clip has ended: the playing clip stays.
-        Level.musicPlayer.GetComponent<MusicPlayerController>().NewMusic(new AudioClip(), 1, 0.5f);
-        Level.musicPlayer.GetComponent<MusicPlayerController>().NewMusic(playing, 1, 0.5f);
+        musicPlayer.NewMusic(new AudioClip(), 1, 0.5f);
+        musicPlayer.NewMusic(playing, 1, 0.5f);
         Play("60");
         Assert.Same(playing, music.clip);
     }
