@@ -143,7 +143,7 @@ public class CharacterController : MonoBehaviour
 
         // Only the first press starts a death; later presses are ignored until respawn clears the
         // flag.
-        if (respawn > 0 && object.Equals(false, death))
+        if (respawn > 0 && death == false)
         {
             death = true;
 

@@ -47,7 +47,7 @@ public class MusicPlayerController : MonoBehaviour
 
     private void Timer()
     {
-        if (object.Equals(true, changingMusic))
+        if (changingMusic == true)
         {
             musicChangeTimer += Time.deltaTime;
             if (audioSource.clip != newClip)

@@ -13,7 +13,7 @@ public class MusicPlayerSourceController : MonoBehaviour
     void Start()
     {
         // If it isn't a trigger that begins the music, ONLY then we will begin it.
-        if (object.Equals(false, CollisionTrigger))
+        if (CollisionTrigger == false)
         {
             // Needs one object tagged Music that has a MusicPlayerController.
             GameObject.FindGameObjectWithTag("Music").GetComponent<MusicPlayerController>().NewMusic(musicClip, timeToNewMusic, volume);
