@@ -11,7 +11,7 @@ public class LightModifier : MonoBehaviour
     /// <summary>
     /// Starts at 1 so the first press of L works at once instead of waiting the 0.5 s delay.
     /// </summary>
-    private float Timerthing = 1;
+    private float lightChangeTimer = 1;
 
     // Start is called before the first frame update
     void Start()
@@ -28,13 +28,13 @@ public class LightModifier : MonoBehaviour
             ChangeLights();
         }
 
-        Timerthing += Time.deltaTime;
+        lightChangeTimer += Time.deltaTime;
     }
 
     private void ChangeLights()
     {
         // Holding L would toggle every frame; the 0.5 s gap allows one switch per press.
-        if (Timerthing > 0.5)
+        if (lightChangeTimer > 0.5)
         {
             // light1 decides the mode, so all five lights are kept in the same mode as light1.
             if (light1.renderMode != LightRenderMode.ForceVertex)
@@ -44,7 +44,7 @@ public class LightModifier : MonoBehaviour
                 light3.renderMode = LightRenderMode.ForceVertex;
                 light4.renderMode = LightRenderMode.ForceVertex;
                 light5.renderMode = LightRenderMode.ForceVertex;
-                Timerthing = 0;
+                lightChangeTimer = 0;
             }
             else if (light1.renderMode == LightRenderMode.ForceVertex)
             {
@@ -53,7 +53,7 @@ public class LightModifier : MonoBehaviour
                 light3.renderMode = LightRenderMode.ForcePixel;
                 light4.renderMode = LightRenderMode.ForcePixel;
                 light5.renderMode = LightRenderMode.ForcePixel;
-                Timerthing = 0;
+                lightChangeTimer = 0;
             }
         }
         
