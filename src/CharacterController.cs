@@ -592,7 +592,6 @@ public class CharacterController : MonoBehaviour
         animator.SetFloat("MoveX", Mathf.Abs(horizontal));
         animator.SetBool("onGround", onGround);
         animator.SetBool("ledgeGrab", ledgeGrab);
-        bool debugThing = animator.GetBool("onGround");
 
         if (death == true)
         {
@@ -603,19 +602,19 @@ public class CharacterController : MonoBehaviour
             if (onGround == false && ledgeGrab == false)
             {
                 // Number of frames in the jump clip, e.g. 12 fps and 0.5 s give 6.
-                float frameRate = Mathf.FloorToInt(jumpingAnimationClip.frameRate * jumpingAnimationClip.length);
+                float frameCount = Mathf.FloorToInt(jumpingAnimationClip.frameRate * jumpingAnimationClip.length);
 
                 if (playerGravity.GetYForce() > jumpSpeedToInitiateFallFromJump)
                 {
                     // Maps rising speed to the start of the clip: at jspeed 16 the position is 0,
                     // and it moves toward frameToInitiateFallFromJump as speed drops.
                     float normalizedForce = Mathf.Abs(playerGravity.GetYForce() / jspeed - 1);
-                    float normalizedFrame = frameToInitiateFallFromJump / frameRate;
+                    float normalizedFrame = frameToInitiateFallFromJump / frameCount;
                     animator.Play("Jumping", 0, normalizedForce * normalizedFrame);
                 }
                 else if (playerGravity.GetYForce() <= jumpSpeedToInitiateFallFromJump && playerGravity.GetYForce() > 0)
                 {
-                    float normalizedFrame = (frameToInitiateFallFromJump - 1) / frameRate;
+                    float normalizedFrame = (frameToInitiateFallFromJump - 1) / frameCount;
                     animator.Play("Jumping", 0, normalizedFrame);
                 }
                 else if (playerGravity.GetYForce() <= 0)
@@ -624,7 +623,7 @@ public class CharacterController : MonoBehaviour
                     PlayEffect("JumpBackLeft");
 
                     float normalizedForce = Mathf.Abs(playerGravity.GetYForce() / (playerGravity.GetYMaxForce() / 2.5f));
-                    float normalizedFrame = (frameToInitiateFallFromJump - 1) / frameRate;
+                    float normalizedFrame = (frameToInitiateFallFromJump - 1) / frameCount;
                     // Falling speed pushes the playback time past the fall frame; the absolute
                     // value keeps the start point positive.
                     animator.Play("Jumping", 0, normalizedForce * normalizedFrame + Mathf.Abs((normalizedFrame - 1)));
