@@ -35,14 +35,14 @@ public class MusicPlayerController : MonoBehaviour
     /// The same clip only changes volume; a new clip fades out with the old volume, then fades in
     /// with the new.
     /// </summary>
-    public void NewMusic(AudioClip newMusic, float timeToChange, float volume0)
+    public void NewMusic(AudioClip newMusic, float timeToChange, float newVolume)
     {
         newClip = newMusic;
         maxMusicChangeTime = timeToChange;
         changingMusic = true;
         // The old target volume is kept so the fade-out starts from it.
         previousVolume = volume;
-        volume = volume0;
+        volume = newVolume;
     }
 
     private void Timer()
