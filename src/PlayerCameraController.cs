@@ -180,10 +180,10 @@ public class PlayerCameraController : MonoBehaviour
     public void moveForceCamera(bool grounded, bool ledgeGrab, float xForce = 0, float yForce = 0) // allow the camera to have adifferent type of pan, for example when the player gains forward x force then the camera should pan temporarily ahead of the player, setting them into blindness for what's to come
     {
         //Calculate where player is trying to go
-        float customDifference = xForce - lastXForcePan;
+        float xForceDifference = xForce - lastXForcePan;
         // Eases the x pan toward xForce by a fraction per frame, so a jump in force is followed
         // gradually rather than snapped.
-        lastXForcePan += customDifference * xForcePanSpeed * Time.deltaTime;
+        lastXForcePan += xForceDifference * xForcePanSpeed * Time.deltaTime;
 
         // Clamp the overly high fastness to the x axis pan:
         if (downAddUpStart < downAddUpStartLimit && !grounded && !ledgeGrab)
