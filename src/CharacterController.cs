@@ -626,7 +626,7 @@ public class CharacterController : MonoBehaviour
                     float normalizedFrame = (frameToInitiateFallFromJump - 1) / frameCount;
                     // Falling speed pushes the playback time past the fall frame; the absolute
                     // value keeps the start point positive.
-                    animator.Play("Jumping", 0, normalizedForce * normalizedFrame + Mathf.Abs((normalizedFrame - 1)));
+                    animator.Play("Jumping", 0, normalizedForce * normalizedFrame + Mathf.Abs(normalizedFrame - 1));
                 }
             }
         }

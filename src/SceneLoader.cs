@@ -52,7 +52,7 @@ public class SceneLoader : MonoBehaviour
             {
                 // Loads the next scene in build order; the active scene's buildIndex plus one must
                 // exist.
-                SceneManager.LoadScene((SceneManager.GetActiveScene().buildIndex) + 1);
+                SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex + 1);
             }
         }
     }
